@@ -23,7 +23,7 @@ namespace Client_App.ViewModels
         public MainWindowVM()
         {
             ImportRaodb = ReactiveCommand.CreateFromTask<string>(_ => ImportAsync("raodb",
-                path => JsonSerializer.Deserialize<List<Report>>(File.ReadAllText(path))!));
+                path => JsonSerializer.Deserialize<Report[]>(File.ReadAllText(path))!));
             ImportExcel = ReactiveCommand.CreateFromTask<string>(_ => ImportAsync("xlsx", ReadExcel));
             ExcelExportFormAnalysis = ReactiveCommand.CreateFromTask<Report?>(report => ExportAsync(report, false));
             ExcelExportFormPrint = ReactiveCommand.CreateFromTask<Report?>(report => ExportAsync(report, true));
@@ -73,6 +73,7 @@ namespace Client_App.ViewModels
             }
             if (print)
             {
+                sheet.Columns().AdjustToContents();
                 sheet.PageSetup.FitToPages(1, 1);
             }
             workbook.SaveAs(paths[0]);
